@@ -30,7 +30,7 @@ namespace SlaveGrid
             int rr = sender.Position.Row;
             int cc = sender.Position.Column;
 
-            if (this.gridDataCoils.Name == "GridDataCoils")
+            if (this.gridDataCoils.Name == OBDAFEN.Modbus.StringResources.StringLookup.RiCjmjt9DE(5446))
             {
                 // Row 0 is the header and column 1 holds the value, so grid row rr maps to entry
                 // start + rr - 1; with start 10, row 3 writes entry 12.
@@ -40,7 +40,7 @@ namespace SlaveGrid
                     this.vmMBRTUslave._coils[this.vmMBRTUslave.startingAddressCoils + rr - 1].val = (bool)gridDataCoils[rr, cc].Value;
                 }
             }
-            else if (this.gridDataCoils.Name == "GridDataDiscreteInputs")
+            else if (this.gridDataCoils.Name == OBDAFEN.Modbus.StringResources.StringLookup.RiCjmjt9DE(5588))
             {
                 if (rr > 0 && cc == 1)
                 {
@@ -57,19 +57,19 @@ namespace SlaveGrid
 
             int rr = sender.Position.Row;
             int cc = sender.Position.Column;
-            if (this.gridDataCoils.Name == "GridDataHoldingRegs")
+            if (this.gridDataCoils.Name == OBDAFEN.Modbus.StringResources.StringLookup.RiCjmjt9DE(6000))
             {//muda o tipo de variavel para o tipo do holdingReg
                 if (rr > 0 && cc == 1)
                 {
                     // Unboxing needs a boxed ushort exactly; an int or null cell value throws.
-                    this.vmMBRTUslave._holdingRegisters[this.vmMBRTUslave.startingAddressCoils + rr - 1].val = (ushort)gridDataCoils[rr, cc].Value;
+                    this.vmMBRTUslave._holdingRegisters[this.vmMBRTUslave.startingAddressHoldingRegisters + rr - 1].val = (ushort)gridDataCoils[rr, cc].Value;
                 }
             }
-            else if (this.gridDataCoils.Name == "GridDataInputRegs")
+            else if (this.gridDataCoils.Name == OBDAFEN.Modbus.StringResources.StringLookup.RiCjmjt9DE(5790))
             {
                 if (rr > 0 && cc == 1)
                 {
-                    this.vmMBRTUslave._inputRegisters[this.vmMBRTUslave.startingAddressCoils + rr - 1].val = (ushort)gridDataCoils[rr, cc].Value;
+                    this.vmMBRTUslave._inputRegisters[this.vmMBRTUslave.startingAddressInputRegisters + rr - 1].val = (ushort)gridDataCoils[rr, cc].Value;
                 }
             }
         }

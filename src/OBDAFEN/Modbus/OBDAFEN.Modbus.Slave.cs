@@ -444,7 +444,7 @@ namespace OBDAFEN.Modbus
                                 if (idx >= start && idx < start + 20)
                                 {
                                     if (idx < _coils.Length)
-                                        gridCoils[idx - start, 1].Value = _coils[idx].val;
+                                        gridCoils[idx - start + 1, 1].Value = _coils[idx].val;
                                 }
                             }));
                     }
@@ -491,7 +491,7 @@ namespace OBDAFEN.Modbus
                                 {
                                     if (k >= start && k < start + 20)
                                     {
-                                        gridCoils[k - start, 1].Value = _coils[k].val;
+                                        gridCoils[k - start + 1, 1].Value = _coils[k].val;
                                     }
                                 }
 
@@ -514,7 +514,7 @@ namespace OBDAFEN.Modbus
                             {
                                 int start = (int)numericHoldingRegistersStart.Value;
                                 if (idx >= start && idx < start + 20)
-                                    gridHoldingRegisters[idx - start, 1].Value = _holdingRegisters[idx].val;
+                                    gridHoldingRegisters[idx - start + 1, 1].Value = _holdingRegisters[idx].val;
                             }));
                     }
                     break;
@@ -542,7 +542,7 @@ namespace OBDAFEN.Modbus
                                 {
                                     if (k >= start && k < start + 20)
                                     {
-                                        gridHoldingRegisters[k - start, 1].Value = _holdingRegisters[k].val;
+                                        gridHoldingRegisters[k - start + 1, 1].Value = _holdingRegisters[k].val;
                                     }
                                 }
                             }));
@@ -1100,8 +1100,8 @@ namespace OBDAFEN.Modbus
             startingAddressDiscreteInputs = startingAddress;             
             for(int i=1;i<=20;i++)
             {
-                gridDiscreteInputs[i, 1].Value = _discreteInputs[i + startingAddress].val;
-                gridDiscreteInputs[i, 0].Value = string.Format("{0:X04}", _discreteInputs[i + startingAddress].addr);
+                gridDiscreteInputs[i, 1].Value = _discreteInputs[startingAddress + i - 1].val;
+                gridDiscreteInputs[i, 0].Value = string.Format("{0:X04}", _discreteInputs[startingAddress + i - 1].addr);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1113,8 +1113,8 @@ namespace OBDAFEN.Modbus
             {
                 for (int i = 1; i <= 20; i++)
                 {
-                    gridCoils[i, 0].Value = string.Format("{0:X04}", _coils[i + startingAddress].addr);
-                    gridCoils[i, 1].Value = _coils[i + startingAddress].val;
+                    gridCoils[i, 0].Value = string.Format("{0:X04}", _coils[startingAddress + i - 1].addr);
+                    gridCoils[i, 1].Value = _coils[startingAddress + i - 1].val;
                 }
             }
             catch (Exception ex)
@@ -1129,8 +1129,8 @@ namespace OBDAFEN.Modbus
             startingAddressInputRegisters = startingAddress;
             for (int i = 1; i <= 20; i++)
             {
-                gridInputRegisters[i, 0].Value = string.Format("{0:X04}", _inputRegisters[i + startingAddress].addr);
-                gridInputRegisters[i, 1].Value = _inputRegisters[i + startingAddress].val;
+                gridInputRegisters[i, 0].Value = string.Format("{0:X04}", _inputRegisters[startingAddress + i - 1].addr);
+                gridInputRegisters[i, 1].Value = _inputRegisters[startingAddress + i - 1].val;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1140,8 +1140,8 @@ namespace OBDAFEN.Modbus
             startingAddressHoldingRegisters = startingAddress;
             for (int i = 1; i <= 20; i++)
             {
-                gridHoldingRegisters[i, 0].Value = string.Format("{0:X04}", _holdingRegisters[i + startingAddress].addr);
-                gridHoldingRegisters[i, 1].Value = _holdingRegisters[i + startingAddress].val;
+                gridHoldingRegisters[i, 0].Value = string.Format("{0:X04}", _holdingRegisters[startingAddress + i - 1].addr);
+                gridHoldingRegisters[i, 1].Value = _holdingRegisters[startingAddress + i - 1].val;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -39,16 +39,16 @@ namespace OBDAFEN.Modbus
                 {
                     string reg = sender.Value.ToString();
                     // "Input" is the display text for DiscreteInput, not for Input Register. Bit
-                    // registers offer only function 01, and word registers default to 04.
+                    // registers offer only Bit, and word registers default to UInt16.
                     if (reg == "Input" || reg == "Coil")
                     {
                         Editor.Grid[sender.Position.Row, 3] = new Cell("", Editor.FunctionEditor);
-                        Editor.Grid[sender.Position.Row, 3].Value = "Read Coils Status (01)";
+                        Editor.Grid[sender.Position.Row, 3].Value = "Bit";
                     }
                     else
                     {
                         Editor.Grid[sender.Position.Row, 3] = new Cell("", Editor.VarTypeEditor);
-                        Editor.Grid[sender.Position.Row, 3].Value = "Read Input Registers (04)";
+                        Editor.Grid[sender.Position.Row, 3].Value = "UInt16";
                     }
                 }
             }
@@ -250,10 +250,10 @@ namespace OBDAFEN.Modbus
             RegTypeEditor.StandardValues = RegisterTypes.Values.ToArray();
             RegTypeEditor.EditableMode = EditableMode.Focus | EditableMode.AnyKey | EditableMode.SingleClick | EditableMode.F2Key;
             RegTypeEditor.Control.DropDownStyle = ComboBoxStyle.DropDownList;
-            FunctionEditor.StandardValues = new string[] { "Read Coils Status (01)" };
+            FunctionEditor.StandardValues = new string[] { "Bit" };
             FunctionEditor.EditableMode = EditableMode.Focus | EditableMode.AnyKey | EditableMode.SingleClick | EditableMode.F2Key;
             FunctionEditor.Control.DropDownStyle = ComboBoxStyle.DropDownList;
-            VarTypeEditor.StandardValues = new string[] { "Read Holding Registers (03)", "Read Input Registers (04)", "Preset Single Register (06)", "Preset Multiple Registers (16)", "Mask Write Register (22)", "Read/Write Registers (23)" };
+            VarTypeEditor.StandardValues = new string[] { "Int16", "UInt16", "Int32", "UInt32", "Float" };
             VarTypeEditor.EditableMode = EditableMode.Focus | EditableMode.AnyKey | EditableMode.SingleClick | EditableMode.F2Key;
             VarTypeEditor.Control.DropDownStyle = ComboBoxStyle.DropDownList;
             FormatEditor.StandardValues = Enum.GetNames(typeof(Variable.DataFormat));
@@ -472,8 +472,8 @@ namespace OBDAFEN.Modbus
                 // through FirstOrDefault.
                 var regtype = RegisterTypes.Where(p => p.Value == regtypedesc).Select(x => x.Key).FirstOrDefault();
 
-                // For example, address 100, name Temp, "Input Register" and size 2 give
-                // "100,Temp,InputRegister,Read Input Registers (04),<format name>,2".
+                // For example, address 100, name Temp, "Input Register", UInt16 and size 2 give
+                // "100,Temp,InputRegister,UInt16,<format name>,2".
                 vars[currentuid].Add(name, new Variable(currentuid, string.Format("{0},{1},{2},{3},{4},{5}", addr, name, regtype, type, format, size)));
             }
         }

@@ -438,7 +438,7 @@ namespace OBDAFEN.Modbus
         {
             if (slaveid == 0) return false;
 
-            string str = varname + "," + regtype.ToString() + "," + datatype.ToString() + "," + start + "," + datalen;
+            string str = start + "," + varname + "," + regtype.ToString() + "," + datatype.ToString() + "," + Variable.DataFormat.ABCD + "," + datalen;
 
             Variable v = new Variable(slaveid, str);
             if (variables[slaveid].ContainsKey(varname))
@@ -1112,7 +1112,7 @@ namespace OBDAFEN.Modbus
 
             return ExecuteWrite(5, offset, values, 1);
         }
-        private bool WriteMultipleCoils(string addr, ushort[] values)
+        private bool WriteMultipleCoils(string addr, ushort[] values, int count)
         {
             int offset;
             if (!int.TryParse(addr, out offset))
@@ -1127,7 +1127,7 @@ namespace OBDAFEN.Modbus
                 return false;
             }
 
-            return ExecuteWrite(15, offset, values, values.Length);
+            return ExecuteWrite(15, offset, values, count);
         }
         private bool WriteSingleRegister(string addr, ushort[] values)       //单个保持寄存器
         {
@@ -1206,7 +1206,7 @@ namespace OBDAFEN.Modbus
             int count = 0;
             switch (variable.Type)
             {
-                case Variable.DataType.Byte:
+                case Variable.DataType.UInt16:
                 case Variable.DataType.Int16:
                     count = variable.Size; break;
                 case Variable.DataType.Int32:
@@ -1239,7 +1239,7 @@ namespace OBDAFEN.Modbus
             int count = 0;
             switch (variable.Type)
             {
-                case Variable.DataType.Byte:
+                case Variable.DataType.UInt16:
                 case Variable.DataType.Int16:
                     if (variable.Size < 1 || variable.Size > 125)
                     {
@@ -1288,10 +1288,10 @@ namespace OBDAFEN.Modbus
                                 case Variable.RegisterType.Coil:        //写fc5或fc15
                                     if (variable.rawValue == null) break;
                                     ua = variable.UShorts;
-                                    if (ua.Length == 1)
+                                    if (variable.Size == 1)
                                         success = WriteSingleCoil(variable.Addr, ua);      //fc5
                                     else
-                                        success = WriteMultipleCoils(variable.Addr, ua);      //fc15
+                                        success = WriteMultipleCoils(variable.Addr, ua, variable.Size);      //fc15
 
                                     if (verifyAfterWrite)
                                     {

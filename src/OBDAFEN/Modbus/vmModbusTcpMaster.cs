@@ -446,7 +446,7 @@ namespace OBDAFEN.Modbus
         void RedrawGrid()
         {
             ClearGridRows();
-            GridEvents.CellController myController = new GridEvents.CellController(this);
+            ModbusMonitor.VariableGridController myController = new ModbusMonitor.VariableGridController(this);
             // With no slave selected, only the header row remains.
             if (cboSlaveId.Items.Count == 0 || cboSlaveId.Text.Length == 0) return;
 
@@ -561,7 +561,7 @@ namespace OBDAFEN.Modbus
                 if (configItem.GetKeys().Contains(StringResources.StringLookup.GetString(1548)))
                     m_bShowById = configItem.GetBoolean(StringResources.StringLookup.GetString(1548));
                 string sid = configItem.GetString(StringResources.StringLookup.GetString(1572));
-                string[] sids = sid.Split(',');
+                string[] sids = sid.Split(new string[] { StringResources.StringLookup.GetString(246) }, StringSplitOptions.None);
                 m_SlaveIDs.Clear();
                 foreach (string s in sids)
                 {
@@ -616,7 +616,7 @@ namespace OBDAFEN.Modbus
             configItem.Set(StringResources.StringLookup.GetString(1522), m_bVerify);
             string sid = "";
             foreach (byte id in m_SlaveIDs) sid += StringResources.StringLookup.GetString(246) + id;
-            configItem.Set(StringResources.StringLookup.GetString(1572), sid == "" ? "" : sid.Substring(1));
+            configItem.Set(StringResources.StringLookup.GetString(1572), sid == "" ? "" : sid.Substring(StringResources.StringLookup.GetString(246).Length));
             for(int i=0;i<m_SlaveIDs.Count;i++)
             {
                 int id = SlaveIDs[i];
@@ -1031,6 +1031,8 @@ namespace OBDAFEN.Modbus
         {
             Rectangle rc = tabControl.GetTabRect(0);
             m_ptButton = new Rectangle(this.Width - 14, rc.Top + (rc.Height - 10) / 2, 10, 10);
+            // The float button sits in the free bottom-right corner of the test tools panel.
+            m_rcFloatButton = new Rectangle(pnlTestTools.Width - 30, pnlTestTools.Height - 20, 20, 12);
             RefreshSettingsUI();
             if (IsConnected)
             {
@@ -1395,7 +1397,7 @@ namespace OBDAFEN.Modbus
                 case Variable.DataType.UInt16:
                     nSize = v.Size;
                     break;
-                case Variable.DataType.Single:
+                case Variable.DataType.Float:
                 case Variable.DataType.UInt32:
                 case Variable.DataType.Int32:
                     nSize = v.Size * 2;
@@ -1436,7 +1438,7 @@ namespace OBDAFEN.Modbus
                     }
                     nSize = v.Size;
                     break;
-                case Variable.DataType.Single:
+                case Variable.DataType.Float:
                 case Variable.DataType.UInt32:
                 case Variable.DataType.Int32:
                     nSize = v.Size * 2;

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO.Ports;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace OBDAFEN.Modbus.Tests
+{
+    /// <summary>
+    /// The RTU slave on one end of the serial cable and the RTU master on the other, hosted on one
+    /// form as a host program does.
+    /// </summary>
+    [Collection("stand-ins")]
+    public class RtuTests : IDisposable
+    {
+        private readonly Form form;
+        private readonly vmModbusRtuSlave slave;
+        private readonly vmModbusRtuMaster master;
+
+        public RtuTests(StandIns standIns)
+        {
+            slave = new vmModbusRtuSlave { Name = "rtuSlave" };
+            master = new vmModbusRtuMaster { Name = "rtuMaster" };
+            form = Ui.Host(slave, master);
+            // The slave takes its port from its page's list, the master from PortName.
+            Ui.Field<ComboBox>(slave, "comboBoxPort").SelectedItem = StandIns.SlavePort;
+            Assert.True(slave.Start(), slave.ErrMsg);
+            master.PortName = StandIns.MasterPort;
+            master.CycleTime = 100;
+        }
+
+        public void Dispose()
+        {
+            master.Stop();
+            slave.Stop();
+            form.Close();
+            form.Dispose();
+        }
+
+        [Fact]
+        public void MasterReadsAndWritesTheSlaveTables()
+        {
+            Assert.True(master.AddVariable(1, "hr", Variable.RegisterType.HoldingRegister, Variable.DataType.UInt16, 10, 2));
+            Assert.True(master.AddVariable(1, "ir", Variable.RegisterType.InputRegister, Variable.DataType.UInt16, 20, 1));
+            Assert.True(master.AddVariable(1, "di", Variable.RegisterType.DiscreteInput, Variable.DataType.Bit, 30, 1));
+            Assert.True(master.AddVariable(1, "co", Variable.RegisterType.Coil, Variable.DataType.Bit, 40, 3));
+            slave._inputRegisters[20].val = 1234;
+            slave._discreteInputs[30].val = true;
+            Assert.True(master.Start(), master.ErrMsg);
+
+            Assert.True(master.Set(1, "hr", "7,65535", true), master.ErrMsg);
+            Assert.True(master.Set(1, "co", "1,0,1", true), master.ErrMsg);
+            Assert.Equal(7, slave._holdingRegisters[10].val);
+            Assert.Equal(65535, (ushort)slave._holdingRegisters[11].val);
+            Assert.Equal(new[] { true, false, true }, slave._coils.Skip(40).Take(3).Select(c => c.val));
+            Ui.WaitFor(() => master.Get(1, "ir") == "1234" && master.Get(1, "di") == "True");
+            Assert.False(master.CommErr(1));
+        }
+
+        [Fact]
+        public void SlaveAnswersBadRequestsWithExceptionReplies()
+        {
+            // The slave refuses an address past its table's end: the master reports a failure.
+            Assert.True(master.AddVariable(1, "end", Variable.RegisterType.HoldingRegister, Variable.DataType.UInt16, 65534, 2));
+            Assert.True(master.Start(), master.ErrMsg);
+            Ui.WaitFor(() => master.CommErr(1) && master.ErrMsg.Length > 0);
+            master.Stop();
+
+            // A count past 125, an address past the end and an unknown function, raw on the wire.
+
+            using (SerialPort port = new SerialPort(StandIns.MasterPort) { ReadTimeout = 2000 })
+            {
+                port.Open();
+                Assert.Equal(new byte[] { 1, 0x83, 3 }, Exchange(port, 1, 3, 0, 0, 0, 200).Take(3));
+                Assert.Equal(new byte[] { 1, 0x83, 2 }, Exchange(port, 1, 3, 0xFF, 0xFE, 0, 2).Take(3));
+                Assert.Equal(new byte[] { 1, 0xAB, 1 }, Exchange(port, 1, 0x2B, 0, 0, 0, 1).Take(3));
+                // A frame with a bad CRC, or for another slave, gets no answer.
+                port.Write(new byte[] { 1, 3, 0, 0, 0, 1, 0, 0 }, 0, 8);
+                port.Write(Frame(2, 3, 0, 0, 0, 1), 0, 8);
+                Assert.Throws<TimeoutException>(() => port.ReadByte());
+            }
+        }
+
+        /// <summary>Sends an RTU request and reads the 5-byte exception reply.</summary>
+        private static byte[] Exchange(SerialPort port, params byte[] request)
+        {
+            byte[] frame = Frame(request);
+            port.Write(frame, 0, frame.Length);
+            byte[] answer = new byte[5];
+            for (int i = 0; i < answer.Length; i++)
+                answer[i] = (byte)port.ReadByte();
+            Assert.Equal(Frame(answer.Take(3).ToArray()), answer);
+            return answer;
+        }
+
+        /// <summary>An RTU frame: the bytes and their CRC-16 (0xA001), low byte first.</summary>
+        private static byte[] Frame(params byte[] bytes)
+        {
+            ushort crc = 0xFFFF;
+            foreach (byte b in bytes)
+            {
+                crc ^= b;
+                for (int i = 0; i < 8; i++)
+                    crc = (ushort)((crc & 1) != 0 ? (crc >> 1) ^ 0xA001 : crc >> 1);
+            }
+            return bytes.Concat(new[] { (byte)crc, (byte)(crc >> 8) }).ToArray();
+        }
+
+        [Fact]
+        public void PagesShowAndWriteTheTablesAtStartPlusRowMinusOne()
+        {
+            Ui.Field<TabControl>(slave, "tabControl").SelectedTab = Ui.Field<TabPage>(slave, "tabPageHoldingRegisters");
+            SourceGrid.Grid page = Ui.Field<SourceGrid.Grid>(slave, "gridHoldingRegisters");
+            Ui.Field<NumericUpDown>(slave, "numericHoldingRegistersStart").Value = 100;
+            slave._holdingRegisters[100].val = 9;
+            Ui.Field<NumericUpDown>(slave, "numericHoldingRegistersStart").Value = 99;
+            Ui.Field<NumericUpDown>(slave, "numericHoldingRegistersStart").Value = 100;
+            Ui.Pump(100);
+            Assert.Equal("0064", page[1, 0].DisplayText);
+            Assert.Equal("9", page[1, 1].DisplayText);
+
+            // A person types 4321 into row 3: entry 102 takes it.
+            Ui.TypeIntoCell(page, 3, 1, "4321");
+            Assert.Equal(4321, slave._holdingRegisters[102].val);
+
+            Assert.True(master.AddVariable(1, "hr", Variable.RegisterType.HoldingRegister, Variable.DataType.UInt16, 100, 1));
+            Assert.True(master.Start(), master.ErrMsg);
+            Assert.True(master.Set(1, "hr", "55", true), master.ErrMsg);
+            Ui.WaitFor(() => page[1, 1].DisplayText == "55");
+        }
+    }
+}

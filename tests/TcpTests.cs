@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using Xunit;
+
+namespace OBDAFEN.Modbus.Tests
+{
+    /// <summary>
+    /// The TCP master against the Modbus TCP device stand-in on 127.0.0.1.
+    /// </summary>
+    [Collection("stand-ins")]
+    public class TcpTests : IDisposable
+    {
+        private readonly StandIns standIns;
+        private readonly Form form;
+        private readonly vmModbusTcpMaster master;
+
+        public TcpTests(StandIns standIns)
+        {
+            this.standIns = standIns;
+            master = new vmModbusTcpMaster { Name = "tcpMaster" };
+            form = Ui.Host(master);
+            master.IpAddr = "127.0.0.1";
+            master.PortNum = standIns.DevicePort;
+            master.CycleTime = 100;
+        }
+
+        public void Dispose()
+        {
+            master.Stop();
+            form.Close();
+            form.Dispose();
+        }
+
+        [Fact]
+        public void StartPollsTheDeviceAndStopClosesTheSocket()
+        {
+            Ui.AddVariables(master, "1,3,flow,Holding Register,UInt16,ABCD,2", "1,0,ir,Input Register,Int16,ABCD,1");
+            List<string> changed = new List<string>();
+            master.onDataChanged += (sender, e) => { lock (changed) changed.AddRange(e.ChangedVariables.Select(v => v.Name)); };
+            Assert.True(master.Start(), master.ErrMsg);
+            Assert.True(master.IsConnected);
+            Ui.WaitFor(() => master.Get(1, "flow") == "0,0" && master.Get(1, "ir") == "0");
+
+            Assert.True(master.Set(1, "flow", "12,34", true), master.ErrMsg);
+            Ui.WaitFor(() => master.Get(1, "flow") == "12,34");
+            Assert.Equal(new ushort[] { 12, 34 }, master.GetAsUShorts(1, "flow"));
+            lock (changed)
+                Assert.Contains("flow", changed);
+
+            master.Stop();
+            Assert.False(master.IsConnected);
+            Assert.Null(Ui.Field<Socket>(master, "_socket"));
+        }
+
+        [Fact]
+        public void FloatsAndRefusedWrites()
+        {
+            Ui.AddVariables(master, "2,20,level,Holding Register,Float,ABCD,1", "2,0,ir,Input Register,UInt16,ABCD,1");
+            Assert.False(master.Set(2, "level", "1.5", true));
+            Assert.NotEqual("", master.ErrMsg);
+
+            Assert.True(master.Start(), master.ErrMsg);
+            Assert.True(master.Set(2, "level", "-12.25", true), master.ErrMsg);
+            Ui.WaitFor(() => master.GetAsFloat(2, "level") == -12.25f);
+
+            Assert.False(master.Set(0, "level", "1"));
+            Assert.False(master.Set(2, "nothing", "1"));
+            Assert.False(master.Set(2, "ir", "1"));
+            Assert.NotEqual("", master.ErrMsg);
+        }
+    }
+}

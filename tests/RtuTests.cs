@@ -129,5 +129,80 @@ namespace OBDAFEN.Modbus.Tests
             Assert.True(master.Set(1, "hr", "55", true), master.ErrMsg);
             Ui.WaitFor(() => page[1, 1].DisplayText == "55");
         }
+
+        [Fact]
+        public void TrafficViewListsTheFramesInHex()
+        {
+            slave.ShowTransContents = true;
+            Assert.True(master.AddVariable(1, "hr", Variable.RegisterType.HoldingRegister, Variable.DataType.UInt16, 0, 1));
+            Assert.True(master.Start(), master.ErrMsg);
+            ListBox received = Ui.Field<ListBox>(slave, "listBoxReceived");
+            ListBox sent = Ui.Field<ListBox>(slave, "listBoxSent");
+            Ui.WaitFor(() => received.Items.Count > 0 && sent.Items.Count > 0);
+            // Read holding register 0, one register; the answer carries one 2-byte value.
+            Assert.StartsWith("01 03 00 00 00 01 ", received.Items[0].ToString());
+            Assert.StartsWith("01 03 02 00 00 ", sent.Items[0].ToString());
+        }
+
+        [Fact]
+        public void DataChangedAndCommErr()
+        {
+            Assert.True(master.AddVariable(1, "ir", Variable.RegisterType.InputRegister, Variable.DataType.Int16, 5, 1));
+            Assert.True(master.AddVariable(9, "gone", Variable.RegisterType.InputRegister, Variable.DataType.Int16, 5, 1));
+            List<string> changed = new List<string>();
+            master.onDataChanged += (sender, e) => { lock (changed) changed.AddRange(e.ChangedVariables.Select(v => v.Name)); };
+            Assert.True(master.Start(), master.ErrMsg);
+            Ui.WaitFor(() => master.Get(1, "ir") == "0");
+            lock (changed)
+                changed.Clear();
+            slave._inputRegisters[5].val = -3;
+            Ui.WaitFor(() => { lock (changed) return changed.Contains("ir"); });
+            Assert.Equal("-3", master.Get(1, "ir"));
+            // Slave 9 does not answer: its variables fail and CommErr tells so.
+            Ui.WaitFor(() => master.CommErr(9), 8000);
+            Assert.False(master.CommErr(1));
+        }
+
+        [Fact]
+        public void SetIsRefusedWithAReason()
+        {
+            Assert.True(master.AddVariable(1, "hr", Variable.RegisterType.HoldingRegister, Variable.DataType.UInt16, 0, 1));
+            Assert.True(master.AddVariable(1, "ir", Variable.RegisterType.InputRegister, Variable.DataType.UInt16, 0, 1));
+            Assert.False(master.Set(1, "hr", "1"));
+            Assert.Equal("端口未打开", master.ErrMsg);
+            Assert.True(master.Start(), master.ErrMsg);
+            Assert.False(master.Set(0, "hr", "1"));
+            Assert.Equal("从端ID只能是 1 ~ 255 之间", master.ErrMsg);
+            Assert.False(master.Set(1, "nothing", "1"));
+            Assert.Contains("nothing", master.ErrMsg);
+            Assert.False(master.Set(1, "ir", "1"));
+            Assert.Contains("只读", master.ErrMsg);
+            Assert.False(master.Set(1, "hr", "x"));
+            Assert.NotEqual("", master.ErrMsg);
+            Assert.True(master.Set(1, "hr", "1"));
+        }
+
+        [Fact]
+        public void RowClickSelectsAVariableAndWriteSendsTheTypedValue()
+        {
+            Assert.True(master.AddVariable(1, "hr", Variable.RegisterType.HoldingRegister, Variable.DataType.UInt16, 6, 1));
+            Assert.True(master.AddVariable(1, "ir", Variable.RegisterType.InputRegister, Variable.DataType.UInt16, 7, 1));
+            Assert.True(master.Start(), master.ErrMsg);
+            Ui.Field<TabControl>(master, "tabControl1").SelectedTab = master.tabPageTesting;
+            Ui.WaitFor(() => master.variableGrid.RowsCount == 3);
+
+            int irRow = master.variableGrid[1, 0].DisplayText == "ir" ? 1 : 2;
+            Ui.ClickCell(master.variableGrid, irRow, 1);
+            Assert.Equal("ir", master.lblSelectedVariable.Text);
+            Assert.Equal("7", master.lblAddr.Text);
+            Assert.False(master.btnWrite.Enabled);
+
+            Ui.ClickCell(master.variableGrid, 3 - irRow, 0);
+            Assert.Equal("hr", master.m_strSelectedVariableName);
+            Assert.True(master.btnWrite.Enabled);
+            Ui.Field<TextBox>(master, "tbWriteValue").Text = "77";
+            Ui.Click(master.btnWrite);
+            Ui.WaitFor(() => slave._holdingRegisters[6].val == 77);
+        }
     }
 }

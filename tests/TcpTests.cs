@@ -71,5 +71,40 @@ namespace OBDAFEN.Modbus.Tests
             Assert.False(master.Set(2, "ir", "1"));
             Assert.NotEqual("", master.ErrMsg);
         }
+
+        [Fact]
+        public void RowClickSelectsAVariableWriteSendsItAndTheGridFloats()
+        {
+            Ui.AddVariables(master, "1,30,hr,Holding Register,UInt16,ABCD,1", "1,31,ir,Input Register,UInt16,ABCD,1");
+            Assert.True(master.Start(), master.ErrMsg);
+            TabControl tabs = Ui.Field<TabControl>(master, "tabControl");
+            tabs.SelectedTab = master.tabPageTesting;
+            Ui.WaitFor(() => master.srcgrid.RowsCount == 3);
+
+            int irRow = master.srcgrid[1, 0].DisplayText == "ir" ? 1 : 2;
+            Ui.ClickCell(master.srcgrid, irRow, 0);
+            Assert.Equal("ir", master.m_strSelectedVariableName);
+            Assert.Equal("31", master.m_strAddr);
+            Assert.False(master.btnWrite.Enabled);
+            Ui.ClickCell(master.srcgrid, 3 - irRow, 1);
+            Assert.Equal("hr", master.m_strSelectedVariableName);
+            Assert.True(master.btnWrite.Enabled);
+            Ui.Field<TextBox>(master, "txtWriteValue").Text = "4660";
+            Ui.Click(master.btnWrite);
+            Ui.WaitFor(() => master.Get(1, "hr") == "4660");
+
+            // The float button in the test tools moves the grid into a window of its own;
+            // closing the window puts it back.
+            Panel tools = Ui.Field<Panel>(master, "pnlTestTools");
+            Control host = master.srcgrid.Parent;
+            System.Drawing.Rectangle button = Ui.Field<System.Drawing.Rectangle>(master, "m_rcFloatButton");
+            Assert.False(button.IsEmpty);
+            Ui.Raise(tools, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, button.X + 2, button.Y + 2, 0));
+            Form window = master.srcgrid.FindForm();
+            Assert.NotSame(form, window);
+            window.Close();
+            Ui.Pump(100);
+            Assert.Same(host, master.srcgrid.Parent);
+        }
     }
 }

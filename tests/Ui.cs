@@ -76,7 +76,7 @@ namespace OBDAFEN.Modbus.Tests
             Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
         }
 
-        private static void Raise(Control control, string method, EventArgs e)
+        public static void Raise(Control control, string method, EventArgs e)
         {
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
         }

@@ -37,7 +37,7 @@ namespace OBDAFEN.Modbus.Tests
         [Fact]
         public void StartPollsTheDeviceAndStopClosesTheSocket()
         {
-            Ui.AddVariables(master, "1,3,flow,Holding Register,UInt16,ABCD,2", "1,0,ir,Input Register,Int16,ABCD,1");
+            Ui.AddVariables(master, "1,3,flow,Holding Register,UInt16,ABCD,2", "1,0,ir,Input Register,Float,ABCD,1");
             List<string> changed = new List<string>();
             master.onDataChanged += (sender, e) => { lock (changed) changed.AddRange(e.ChangedVariables.Select(v => v.Name)); };
             Assert.True(master.Start(), master.ErrMsg);

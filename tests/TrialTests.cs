@@ -64,6 +64,19 @@ namespace OBDAFEN.Modbus.Tests
         }
 
         [Fact]
+        public void ActivateOpensTheActivationDialog()
+        {
+            vmModbusTcpMaster master = new vmModbusTcpMaster { Name = "activateMaster" };
+            using (Form form = Ui.Host(master))
+            {
+                bool opened = false;
+                Ui.OnDialog<ActivationForm>(dialog => { opened = true; dialog.Close(); });
+                Ui.Click(Ui.Field<Button>(master, "btnActivate"));
+                Assert.True(opened);
+            }
+        }
+
+        [Fact]
         public void HexViewRoundTripsValuesAndKeepsNames()
         {
             Assert.Equal("0xFFFF,0x000A,Temp,1.5", vmPubVarFuncs.Int16ToHexString("-1,10,Temp,1.5"));

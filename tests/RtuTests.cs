@@ -68,7 +68,6 @@ namespace OBDAFEN.Modbus.Tests
             master.Stop();
 
             // A count past 125, an address past the end and an unknown function, raw on the wire.
-
             using (SerialPort port = new SerialPort(StandIns.MasterPort) { ReadTimeout = 2000 })
             {
                 port.Open();
@@ -203,6 +202,18 @@ namespace OBDAFEN.Modbus.Tests
             Ui.Field<TextBox>(master, "tbWriteValue").Text = "77";
             Ui.Click(master.btnWrite);
             Ui.WaitFor(() => slave._holdingRegisters[6].val == 77);
+        }
+
+        [Fact]
+        public void AVariableAddedInTheDialogIsPolled()
+        {
+            slave._inputRegisters[12].val = 321;
+            slave._discreteInputs[13].val = true;
+            // The data type is left as the dialog picks it for the register type.
+            Ui.AddVariables(master, "1,12,temp,Input Register,,ABCD,1", "1,13,door,Input,,ABCD,1");
+            Assert.Equal(",temp,door", master.GetVariableNameList(1));
+            Assert.True(master.Start(), master.ErrMsg);
+            Ui.WaitFor(() => master.Get(1, "temp") == "321" && master.Get(1, "door") == "True");
         }
     }
 }

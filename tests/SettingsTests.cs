@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Xunit;
 
@@ -57,8 +58,8 @@ namespace OBDAFEN.Modbus.Tests
             Assert.Equal(19200, loaded.Baudrate);
             Assert.Equal(250, loaded.CycleTime);
             Assert.Equal(",level", loaded.GetVariableNameList(3));
-            Assert.Equal(Ui.Field<System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, Variable>>>(saved, "variables")[3]["level"].ToString(),
-                Ui.Field<System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, Variable>>>(loaded, "variables")[3]["level"].ToString());
+            Assert.Equal(Ui.Field<List<Dictionary<string, Variable>>>(saved, "variables")[3]["level"].ToString(),
+                Ui.Field<List<Dictionary<string, Variable>>>(loaded, "variables")[3]["level"].ToString());
         }
 
         [Fact]

@@ -13,13 +13,11 @@ namespace OBDAFEN.Modbus.Tests
     [Collection("stand-ins")]
     public class TcpTests : IDisposable
     {
-        private readonly StandIns standIns;
         private readonly Form form;
         private readonly vmModbusTcpMaster master;
 
         public TcpTests(StandIns standIns)
         {
-            this.standIns = standIns;
             master = new vmModbusTcpMaster { Name = "tcpMaster" };
             form = Ui.Host(master);
             master.IpAddr = "127.0.0.1";

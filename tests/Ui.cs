@@ -113,7 +113,8 @@ namespace OBDAFEN.Modbus.Tests
 
         /// <summary>
         /// Defines variables through the master's variables dialog, as a person does: each row is
-        /// "slave id,address,name,register type as listed,data type,format,size".
+        /// "slave id,address,name,register type as listed,data type,format,size". An empty data
+        /// type leaves the one the dialog picks for the register type.
         /// </summary>
         public static void AddVariables(Control master, params string[] rows)
         {
@@ -130,7 +131,8 @@ namespace OBDAFEN.Modbus.Tests
                         editor.Grid[r, 0].Value = int.Parse(cells[1]);
                         editor.Grid[r, 1].Value = cells[2];
                         editor.Grid[r, 2].Value = cells[3];
-                        editor.Grid[r, 3].Value = cells[4];
+                        if (cells[4] != "")
+                            editor.Grid[r, 3].Value = cells[4];
                         editor.Grid[r, 4].Value = cells[5];
                         editor.Grid[r, 5].Value = int.Parse(cells[6]);
                     }

@@ -15,42 +15,6 @@ namespace OBDAFEN.Modbus.Tests
         }
 
         [Fact]
-        public void AVariableAddedInTheDialogIsPolled()
-        {
-            vmModbusRtuSlave slave = new vmModbusRtuSlave { Name = "editorSlave" };
-            vmModbusRtuMaster master = new vmModbusRtuMaster { Name = "editorMaster", CycleTime = 100 };
-            using (Form form = Ui.Host(slave, master))
-            {
-                Ui.Field<ComboBox>(slave, "comboBoxPort").SelectedItem = StandIns.SlavePort;
-                Assert.True(slave.Start(), slave.ErrMsg);
-                slave._inputRegisters[12].val = 321;
-                slave._discreteInputs[13].val = true;
-                master.PortName = StandIns.MasterPort;
-                // The data type is left as the dialog picks it for the register type.
-                Ui.OnDialog<VariablesEditor>(editor =>
-                {
-                    Ui.Field<ComboBox>(editor, "cbUID").SelectedItem = 1;
-                    foreach (string[] row in new[] { new[] { "12", "temp", "Input Register" }, new[] { "13", "door", "Input" } })
-                    {
-                        Ui.Click(Ui.Field<Button>(editor, "bDef"));
-                        int r = editor.Grid.RowsCount - 1;
-                        editor.Grid[r, 0].Value = int.Parse(row[0]);
-                        editor.Grid[r, 1].Value = row[1];
-                        editor.Grid[r, 2].Value = row[2];
-                        editor.Grid[r, 4].Value = "ABCD";
-                    }
-                    Ui.Click(Ui.Field<Button>(editor, "bOK"));
-                });
-                Ui.Click(Ui.Field<Button>(master, "btnVariables"));
-                Assert.Equal(",temp,door", master.GetVariableNameList(1));
-                Assert.True(master.Start(), master.ErrMsg);
-                Ui.WaitFor(() => master.Get(1, "temp") == "321" && master.Get(1, "door") == "True");
-                master.Stop();
-                slave.Stop();
-            }
-        }
-
-        [Fact]
         public void DeleteRemovesTheSelectedRowsAndCancelKeepsTheTable()
         {
             List<Dictionary<string, Variable>> vars = new List<Dictionary<string, Variable>>();

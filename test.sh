@@ -6,4 +6,5 @@ set -e
 cd "$(dirname "$0")"
 gcc -shared -fPIC -o stubs/serial/ptyioctl.so stubs/serial/ptyioctl.c -ldl
 export LD_PRELOAD="$PWD/stubs/serial/ptyioctl.so" MONO_IOMAP=all
-exec xvfb-run -a dotnet test OBDAFEN.Modbus.slnx "$@"
+dotnet build OBDAFEN.Modbus.slnx
+exec xvfb-run -a dotnet test OBDAFEN.Modbus.slnx --no-build "$@"

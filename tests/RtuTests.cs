@@ -45,6 +45,7 @@ namespace OBDAFEN.Modbus.Tests
             Assert.True(master.AddVariable(1, "ir", Variable.RegisterType.InputRegister, Variable.DataType.UInt16, 20, 1));
             Assert.True(master.AddVariable(1, "di", Variable.RegisterType.DiscreteInput, Variable.DataType.Bit, 30, 1));
             Assert.True(master.AddVariable(1, "co", Variable.RegisterType.Coil, Variable.DataType.Bit, 40, 3));
+            Assert.True(master.AddVariable(1, "co16", Variable.RegisterType.Coil, Variable.DataType.Bit, 50, 16));
             slave._inputRegisters[20].val = 1234;
             slave._discreteInputs[30].val = true;
             Assert.True(master.Start(), master.ErrMsg);
@@ -54,6 +55,11 @@ namespace OBDAFEN.Modbus.Tests
             Assert.Equal(7, slave._holdingRegisters[10].val);
             Assert.Equal(65535, (ushort)slave._holdingRegisters[11].val);
             Assert.Equal(new[] { true, false, true }, slave._coils.Skip(40).Take(3).Select(c => c.val));
+            // With verify on, sixteen coils read back as the one word written.
+            Ui.Field<CheckBox>(master, "chkVerifyAfterWrite").Checked = true;
+            bool[] bits = Enumerable.Range(0, 16).Select(i => i % 3 == 0).ToArray();
+            Assert.True(master.Set(1, "co16", string.Join(",", bits.Select(b => b ? "1" : "0")), true), master.ErrMsg);
+            Assert.Equal(bits, slave._coils.Skip(50).Take(16).Select(c => c.val));
             Ui.WaitFor(() => master.Get(1, "ir") == "1234" && master.Get(1, "di") == "True");
             Assert.False(master.CommErr(1));
         }
@@ -149,13 +155,15 @@ namespace OBDAFEN.Modbus.Tests
             Assert.True(master.AddVariable(1, "ir", Variable.RegisterType.InputRegister, Variable.DataType.Int16, 5, 1));
             Assert.True(master.AddVariable(9, "gone", Variable.RegisterType.InputRegister, Variable.DataType.Int16, 5, 1));
             List<string> changed = new List<string>();
-            master.onDataChanged += (sender, e) => { lock (changed) changed.AddRange(e.ChangedVariables.Select(v => v.Name)); };
+            master.onDataChanged += (sender, e) => { lock (changed) changed.AddRange(e.ChangedVariables.Select(v => v.Name + "=" + v.Value)); };
+            // A cycle time below 20 ms is raised to 20, also once the box shows it.
+            master.CycleTime = 5;
+            Ui.Pump(100);
+            Assert.Equal(20, master.CycleTime);
             Assert.True(master.Start(), master.ErrMsg);
             Ui.WaitFor(() => master.Get(1, "ir") == "0");
-            lock (changed)
-                changed.Clear();
             slave._inputRegisters[5].val = -3;
-            Ui.WaitFor(() => { lock (changed) return changed.Contains("ir"); });
+            Ui.WaitFor(() => { lock (changed) return changed.Contains("ir=-3"); });
             Assert.Equal("-3", master.Get(1, "ir"));
             // Slave 9 does not answer: its variables fail and CommErr tells so.
             Ui.WaitFor(() => master.CommErr(9), 8000);
@@ -184,11 +192,14 @@ namespace OBDAFEN.Modbus.Tests
         [Fact]
         public void RowClickSelectsAVariableAndWriteSendsTheTypedValue()
         {
-            Assert.True(master.AddVariable(1, "hr", Variable.RegisterType.HoldingRegister, Variable.DataType.UInt16, 6, 1));
+            Assert.True(master.AddVariable(1, "1001", Variable.RegisterType.HoldingRegister, Variable.DataType.UInt16, 6, 1));
             Assert.True(master.AddVariable(1, "ir", Variable.RegisterType.InputRegister, Variable.DataType.UInt16, 7, 1));
             Assert.True(master.Start(), master.ErrMsg);
             Ui.Field<TabControl>(master, "tabControl1").SelectedTab = master.tabPageTesting;
             Ui.WaitFor(() => master.variableGrid.RowsCount == 3);
+            // The hex view converts the values, not the names.
+            master.ShowContentsInHex = true;
+            Ui.Pump(100);
 
             int irRow = master.variableGrid[1, 0].DisplayText == "ir" ? 1 : 2;
             Ui.ClickCell(master.variableGrid, irRow, 1);
@@ -197,7 +208,7 @@ namespace OBDAFEN.Modbus.Tests
             Assert.False(master.btnWrite.Enabled);
 
             Ui.ClickCell(master.variableGrid, 3 - irRow, 0);
-            Assert.Equal("hr", master.m_strSelectedVariableName);
+            Assert.Equal("1001", master.m_strSelectedVariableName);
             Assert.True(master.btnWrite.Enabled);
             Ui.Field<TextBox>(master, "tbWriteValue").Text = "77";
             Ui.Click(master.btnWrite);

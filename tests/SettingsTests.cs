@@ -51,12 +51,15 @@ namespace OBDAFEN.Modbus.Tests
             saved.PortName = StandIns.MasterPort;
             saved.Baudrate = 19200;
             saved.CycleTime = 250;
+            Ui.Field<CheckBox>(saved, "chkVerifyAfterWrite").Checked = true;
             Assert.True(saved.AddVariable(3, "level", Variable.RegisterType.HoldingRegister, Variable.DataType.Float, 8, 1));
 
             vmModbusRtuMaster loaded = Reload(saved, m => m.SaveSettings(), m => m.LoadSettings(), () => new vmModbusRtuMaster());
             Assert.Equal(StandIns.MasterPort, loaded.PortName);
             Assert.Equal(19200, loaded.Baudrate);
             Assert.Equal(250, loaded.CycleTime);
+            Assert.Equal("250", Ui.Field<TextBox>(loaded, "tbCycleTime").Text);
+            Assert.True(Ui.Field<CheckBox>(loaded, "chkVerifyAfterWrite").Checked);
             Assert.Equal(",level", loaded.GetVariableNameList(3));
             Assert.Equal(Ui.Field<List<Dictionary<string, Variable>>>(saved, "variables")[3]["level"].ToString(),
                 Ui.Field<List<Dictionary<string, Variable>>>(loaded, "variables")[3]["level"].ToString());

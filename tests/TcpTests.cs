@@ -40,11 +40,16 @@ namespace OBDAFEN.Modbus.Tests
             master.onDataChanged += (sender, e) => { lock (changed) changed.AddRange(e.ChangedVariables.Select(v => v.Name)); };
             Assert.True(master.Start(), master.ErrMsg);
             Assert.True(master.IsConnected);
+            // A cycle time below 20 ms is raised to 20, also once the box shows it.
+            master.CycleTime = 5;
+            Ui.Pump(100);
+            Assert.Equal(20, master.CycleTime);
             Ui.WaitFor(() => master.Get(1, "flow") == "0,0" && master.Get(1, "ir") == "0");
 
             Assert.True(master.Set(1, "flow", "12,34", true), master.ErrMsg);
             Ui.WaitFor(() => master.Get(1, "flow") == "12,34");
             Assert.Equal(new ushort[] { 12, 34 }, master.GetAsUShorts(1, "flow"));
+            Assert.Equal((12 << 16 | 34).ToString(), master.GetAsUInt32(1, "flow", true));
             lock (changed)
                 Assert.Contains("flow", changed);
 
@@ -63,6 +68,8 @@ namespace OBDAFEN.Modbus.Tests
             Assert.True(master.Start(), master.ErrMsg);
             Assert.True(master.Set(2, "level", "-12.25", true), master.ErrMsg);
             Ui.WaitFor(() => master.GetAsFloat(2, "level") == -12.25f);
+            Assert.False(master.Set(2, "level", "x"));
+            Assert.NotEqual("", master.ErrMsg);
 
             Assert.False(master.Set(0, "level", "1"));
             Assert.False(master.Set(2, "nothing", "1"));
@@ -73,11 +80,14 @@ namespace OBDAFEN.Modbus.Tests
         [Fact]
         public void RowClickSelectsAVariableWriteSendsItAndTheGridFloats()
         {
-            Ui.AddVariables(master, "1,30,hr,Holding Register,UInt16,ABCD,1", "1,31,ir,Input Register,UInt16,ABCD,1");
+            Ui.AddVariables(master, "1,30,1001,Holding Register,UInt16,ABCD,1", "1,31,ir,Input Register,UInt16,ABCD,1");
             Assert.True(master.Start(), master.ErrMsg);
             TabControl tabs = Ui.Field<TabControl>(master, "tabControl");
             tabs.SelectedTab = master.tabPageTesting;
             Ui.WaitFor(() => master.srcgrid.RowsCount == 3);
+            // The hex view converts the values, not the names.
+            master.ShowContentsInHex = true;
+            Ui.Pump(100);
 
             int irRow = master.srcgrid[1, 0].DisplayText == "ir" ? 1 : 2;
             Ui.ClickCell(master.srcgrid, irRow, 0);
@@ -85,11 +95,11 @@ namespace OBDAFEN.Modbus.Tests
             Assert.Equal("31", master.m_strAddr);
             Assert.False(master.btnWrite.Enabled);
             Ui.ClickCell(master.srcgrid, 3 - irRow, 1);
-            Assert.Equal("hr", master.m_strSelectedVariableName);
+            Assert.Equal("1001", master.m_strSelectedVariableName);
             Assert.True(master.btnWrite.Enabled);
             Ui.Field<TextBox>(master, "txtWriteValue").Text = "4660";
             Ui.Click(master.btnWrite);
-            Ui.WaitFor(() => master.Get(1, "hr") == "4660");
+            Ui.WaitFor(() => master.Get(1, "1001") == "4660");
 
             // The float button in the test tools moves the grid into a window of its own;
             // closing the window puts it back.

@@ -37,5 +37,25 @@ namespace OBDAFEN.Modbus.Tests
             Assert.Equal(DialogResult.Cancel, editor.ShowDialog());
             Assert.Equal(new[] { "a", "b", "c", "d" }, vars[1].Keys);
         }
+
+        [Fact]
+        public void ApplyLeavesOutARowWithoutANameAndMayLeaveNoVariables()
+        {
+            vmModbusTcpMaster master = new vmModbusTcpMaster { Name = "editorTcpMaster" };
+            using (Form form = Ui.Host(master))
+            {
+                Ui.OnDialog<VariablesEditor>(dialog =>
+                {
+                    Ui.Field<ComboBox>(dialog, "cbUID").SelectedItem = 1;
+                    Ui.Click(Ui.Field<Button>(dialog, "bDef"));
+                    dialog.Grid[1, 0].Value = 5;
+                    Ui.Click(Ui.Field<Button>(dialog, "bOK"));
+                });
+                Ui.Click(Ui.Field<Button>(master, "btnConfigVariables"));
+                Assert.Equal("", master.GetVariableNameList(1));
+                // Polling goes on after the dialog.
+                Assert.False(Ui.Field<bool>(master, "m_NoCommunication"));
+            }
+        }
     }
 }

@@ -2081,6 +2081,7 @@ namespace OBDAFEN.Modbus
             this.buttonOpenLogFile.TabIndex = 3;
             this.buttonOpenLogFile.Text = StringLookup.RiCjmjt9DE(4290);
             this.buttonOpenLogFile.UseVisualStyleBackColor = true;
+            this.buttonOpenLogFile.Click += new System.EventHandler(this.onLogFileSearchBtn_Clicked);
             // 
             // buttonClearLog
             // 
@@ -2206,6 +2207,10 @@ namespace OBDAFEN.Modbus
             this.Name = StringLookup.RiCjmjt9DE(6084);
             this.Size = new System.Drawing.Size(266, 405);
             this.Load += new System.EventHandler(this.onControlLoad);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.vmModbusRtuSlave_Paint);
+            this.MouseClick += new System.Windows.Forms.MouseEventHandler(this.vmModbusRtuSlave_MouseClick);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.vmModbusRtuSlave_MouseMove);
+            this.Resize += new System.EventHandler(this.tabControl_Resize);
             this.tabControl.ResumeLayout(false);
             this.tabPageConfig.ResumeLayout(false);
             this.groupBoxSerial.ResumeLayout(false);

@@ -411,14 +411,14 @@ namespace OBDAFEN.Modbus
                             }
                             else
                             {
-                                int length = (a2.Length + 16) / 16;
+                                int length = (a2.Length + 15) / 16;
                                 this.mUShorts = new ushort[length];
-                                byte num1 = 0, num2 = 0;
                                 // Each pass fills one word from up to sixteen bits. It stops early
                                 // when the input runs out, so a short last group leaves its
-                                // remaining bit positions as they were.
+                                // remaining bit positions 0.
                                 for (int index2 = 0, index3 = 0; index2 < length; index2++)
                                 {
+                                    byte num1 = 0, num2 = 0;
                                     for (int index4 = 0; index4 < 8 && index3 < a2.Length; ++index4, ++index3)
                                     {
                                         if (a2[index3])

@@ -461,7 +461,7 @@ namespace OBDAFEN.Modbus
             vars[currentuid].Clear();
             for (int i = 1; i < grid.RowsCount; i++)
             {
-                if (grid[i, 0].Value == null || grid[i, 1].Value == null) continue;
+                if (grid[i, 0].Value == null || grid[i, 1].Value == null || grid[i, 0].Value.ToString() == "" || grid[i, 1].Value.ToString() == "") continue;
                 string addr = grid[i, 0].Value.ToString();
                 string name = grid[i, 1].Value.ToString();
                 string regtypedesc = grid[i, 2].Value == null ? "" : grid[i, 2].Value.ToString();

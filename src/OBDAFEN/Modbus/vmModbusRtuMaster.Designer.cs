@@ -210,9 +210,9 @@ namespace OBDAFEN.Modbus
                             chkShowHex.Checked = value;
                             for (int i = 0; i < variableGrid.Rows.Count; i++)
                                 if (value)
-                                    variableGrid[i, 0].Value = vmPubVarFuncs.StringValuesToHexString(variableGrid[i, 0].Value.ToString());
+                                    variableGrid[i, 2].Value = vmPubVarFuncs.StringValuesToHexString(variableGrid[i, 2].Value.ToString());
                                 else
-                                    variableGrid[i, 0].Value = vmPubVarFuncs.HexStringValuesToString(variableGrid[i, 0].Value.ToString());
+                                    variableGrid[i, 2].Value = vmPubVarFuncs.HexStringValuesToString(variableGrid[i, 2].Value.ToString());
                         }
                     }));
                 }
@@ -287,7 +287,7 @@ namespace OBDAFEN.Modbus
                 if (cycleTime < 20)
                     cycleTime = 20;
                 if (this.IsHandleCreated)
-                    this.BeginInvoke(new Action(() => tbCycleTime.Text = value.ToString()));
+                    this.BeginInvoke(new Action(() => tbCycleTime.Text = cycleTime.ToString()));
             }
             get { return cycleTime; }
         }
@@ -1439,7 +1439,7 @@ namespace OBDAFEN.Modbus
                         {
                             enableLog = true;
                             ErrMsg = this.Name + " : 软件已过期失效，程序运行结束。请联系与重新激活。";
-                            System.Windows.Forms.Application.Exit();
+                            this.BeginInvoke(new Action(System.Windows.Forms.Application.Exit));
                         }
                     }
 
@@ -1747,6 +1747,9 @@ namespace OBDAFEN.Modbus
             tbLogLines.Text = logLines.ToString();
             chkShowTransContents.Checked = showTransContents;
             chkShowHex.Checked = showContentsInHex;
+            tbCycleTime.Text = cycleTime.ToString();
+            chkVerifyAfterWrite.Checked = verifyAfterWrite;
+            chkShowRawContents.Checked = showRawContents;
 
             cbSlaveId.Items.Clear();
             foreach (byte rt in slaveIds)
@@ -2542,6 +2545,10 @@ namespace OBDAFEN.Modbus
             this.Name = "vmModbusRtuMaster";
             this.Size = new System.Drawing.Size(264, 403);
             this.Load += new System.EventHandler(this.vmModbusRtuMaster_Load);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.OnCollapsePaint);
+            this.MouseClick += new System.Windows.Forms.MouseEventHandler(this.OnCollapseMouseClick);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.OnCollapseMouseMove);
+            this.Resize += new System.EventHandler(this.UpdateCollapseRect);
             this.tabControl1.ResumeLayout(false);
             this.tabPageConnection.ResumeLayout(false);
             this.groupBoxApplication.ResumeLayout(false);

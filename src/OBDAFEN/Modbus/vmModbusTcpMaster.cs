@@ -264,7 +264,7 @@ namespace OBDAFEN.Modbus
                 m_nCycleTime = value;
                 // Values below 20 ms are raised to 20; e.g. 5 becomes 20.
                 if (m_nCycleTime < 20) m_nCycleTime = 20;  // 最小20ms
-                if(IsHandleCreated) BeginInvoke(new Action(() => txtCycleTime.Text = value.ToString()));
+                if(IsHandleCreated) BeginInvoke(new Action(() => txtCycleTime.Text = m_nCycleTime.ToString()));
             }
         }
 
@@ -297,8 +297,8 @@ namespace OBDAFEN.Modbus
                                 chkHex.Checked = value;
                                 for (int i = 0; i < srcgrid.Rows.Count; i++)
                                     if (value)
-                                        srcgrid[i, 0].Value = vmPubVarFuncs.Int16ToHexString(srcgrid[i, 0].Value.ToString());
-                                    else srcgrid[i, 0].Value = vmPubVarFuncs.HexStringValuesToString(srcgrid[i, 0].Value.ToString());
+                                        srcgrid[i, 2].Value = vmPubVarFuncs.Int16ToHexString(srcgrid[i, 2].Value.ToString());
+                                    else srcgrid[i, 2].Value = vmPubVarFuncs.HexStringValuesToString(srcgrid[i, 2].Value.ToString());
                             }
                         }));
                 }
@@ -905,7 +905,7 @@ namespace OBDAFEN.Modbus
             v2.Size = v2.Size > ss.Length ? ss.Length : v2.Size;
             if (v2.ErrMsg.Length > 0)
             {
-                ErrMsg = v.ErrMsg;
+                ErrMsg = v2.ErrMsg;
                 return false;
             }
             if (Simulate) return true;  // 直接返回, 不做实际的处理
@@ -1143,8 +1143,8 @@ namespace OBDAFEN.Modbus
             if (m_Thread1!=null && m_Thread1.IsAlive)
             {
                 m_ctsRead.Cancel();
-                // Waits up to 3 s for the poll thread to leave its loop, then aborts it.
-                if(!m_evEnd.WaitOne(3000))
+                // Waits up to 3 s for the poll thread to end, then aborts it.
+                if(!m_Thread1.Join(3000))
                     m_Thread1.Abort();
             }
             if (_socket != null)
@@ -1164,19 +1164,19 @@ namespace OBDAFEN.Modbus
         }
 
         /// <summary>
-        /// Unlike Stop, this waits without a time limit for each thread to set m_evEnd.
+        /// Unlike Stop, this waits without a time limit for each thread to end.
         /// </summary>
         void StopAllThreads()
         {
             if (m_Thread1!=null && m_Thread1.IsAlive)
             {
                 m_ctsRead.Cancel();
-                m_evEnd.WaitOne();
+                m_Thread1.Join();
             }
             if (ThreadPing != null && ThreadPing.IsAlive)
             {
                 m_ctsPing.Cancel();
-                m_evEnd.WaitOne();
+                ThreadPing.Join();
             }
             if (!Simulate) Stop();
         }
@@ -1656,7 +1656,7 @@ namespace OBDAFEN.Modbus
                         {
                             m_bDiagnose = true;
                             ErrMsg = Name + StringResources.StringLookup.GetString(2450);
-                            Application.Exit();
+                            BeginInvoke(new Action(Application.Exit));
                         }
                     }
 
@@ -1669,8 +1669,7 @@ namespace OBDAFEN.Modbus
                     // Releases Get callers waiting for a finished pass.
                     m_evGetSet.Set();
                 }
-                // m_evEnd is set only on a normal exit after cancellation; Stop waits on it for up
-                // to 3 s.
+                // m_evEnd is set only on a normal exit after cancellation.
                 m_evEnd.Set();
             }
             catch (ThreadAbortException)
@@ -1718,7 +1717,7 @@ namespace OBDAFEN.Modbus
                 // its top.
                 Rectangle rc = new Rectangle(Location, Size);
                 rc = new Rectangle(rc.Right, rc.Top, rc.Width * 2, rc.Height);
-                rc = RectangleToScreen(rc);
+                rc = Parent.RectangleToScreen(rc);
                 m_floaty.MakeFloatable(rc.Left, rc.Top - 40, rc.Width, rc.Height);
             }
         }
@@ -1830,7 +1829,8 @@ namespace OBDAFEN.Modbus
                             cboSlaveId.Items.Add(d.Value.SlaveID);
                         }
                 }
-                cboSlaveId.SelectedIndex = 0;
+                if (cboSlaveId.Items.Count > 0)
+                    cboSlaveId.SelectedIndex = 0;
             }
             RedrawGrid();
             m_NoCommunication = false;
@@ -1865,7 +1865,7 @@ namespace OBDAFEN.Modbus
                         Start();
                 }
             }
-            m_evEnd.Set(); // 这个值只是当调用stop的时候, 或客户直接退出程序时确认这个线程是否完成.
+            m_evEnd.Set();
             Console.WriteLine(StringResources.StringLookup.GetString(6420));
         }
 
@@ -2083,7 +2083,7 @@ namespace OBDAFEN.Modbus
                     u = Convert.ToUInt32(ss[i]) | (Convert.ToUInt32(ss[i + 1]) << 16);
                 ret += StringResources.StringLookup.GetString(246) + u.ToString();
             }
-            return ret.Substring(1);
+            return ret.Substring(StringResources.StringLookup.GetString(246).Length);
 
         }
 
@@ -2726,6 +2726,7 @@ namespace OBDAFEN.Modbus
             this.pnlTestTools.Paint += new System.Windows.Forms.PaintEventHandler(this.pnlTestTools_Paint);
             this.pnlTestTools.MouseClick += new System.Windows.Forms.MouseEventHandler(this.pnlTestTools_MouseClick);
             this.pnlTestTools.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pnlTestTools_MouseMove);
+            this.pnlTestTools.MouseLeave += new System.EventHandler(this.pnlTestTools_MouseLeave);
             // 
             // chkHex
             // 

@@ -333,7 +333,6 @@ namespace OBDAFEN.Modbus
         Thread m_Thread1;
         CancellationTokenSource m_ctsPing = new CancellationTokenSource();
         Thread ThreadPing;
-        AutoResetEvent m_evEnd = new AutoResetEvent(false);
         int m_nTransactionId;
         ModbusClient m_modbusClient;
         ICommClient m_commClient;
@@ -1669,8 +1668,6 @@ namespace OBDAFEN.Modbus
                     // Releases Get callers waiting for a finished pass.
                     m_evGetSet.Set();
                 }
-                // m_evEnd is set only on a normal exit after cancellation.
-                m_evEnd.Set();
             }
             catch (ThreadAbortException)
             {
@@ -1865,7 +1862,6 @@ namespace OBDAFEN.Modbus
                         Start();
                 }
             }
-            m_evEnd.Set();
             Console.WriteLine(StringResources.StringLookup.GetString(6420));
         }
 

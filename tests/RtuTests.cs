@@ -65,6 +65,19 @@ namespace OBDAFEN.Modbus.Tests
         }
 
         [Fact]
+        public void AWriteQueuedForAnotherSlaveLeavesThePollOnItsSlave()
+        {
+            for (int i = 0; i < 3; i++)
+                Assert.True(master.AddVariable(1, "abc".Substring(i, 1), Variable.RegisterType.InputRegister, Variable.DataType.UInt16, i, 1));
+            // Slave 2 is not on the cable: its write fails, slave 1's reads must not.
+            Assert.True(master.AddVariable(2, "w", Variable.RegisterType.HoldingRegister, Variable.DataType.UInt16, 4, 1));
+            Assert.True(master.Start(), master.ErrMsg);
+            Ui.WaitFor(() => master.Get(1, "c") == "0");
+            Assert.True(master.Set(2, "w", "5"));
+            Ui.Never(() => master.CommErr(1), 3500);
+        }
+
+        [Fact]
         public void SlaveAnswersBadRequestsWithExceptionReplies()
         {
             // The slave refuses an address past its table's end: the master reports a failure.
@@ -133,6 +146,22 @@ namespace OBDAFEN.Modbus.Tests
             Assert.True(master.Start(), master.ErrMsg);
             Assert.True(master.Set(1, "hr", "55", true), master.ErrMsg);
             Ui.WaitFor(() => page[1, 1].DisplayText == "55");
+
+            // The last page of a table ends at its last entry.
+            NumericUpDown start = Ui.Field<NumericUpDown>(slave, "numericHoldingRegistersStart");
+            start.Value = start.Maximum;
+            Assert.Equal("FFFE", page[20, 0].DisplayText);
+
+            // A master's coil write at a page's start shows in row 1, and the input register page
+            // writes from its own start.
+            Ui.Field<NumericUpDown>(slave, "numericCoilsStart").Value = 40;
+            Assert.True(master.AddVariable(1, "co", Variable.RegisterType.Coil, Variable.DataType.Bit, 40, 1));
+            Assert.True(master.Set(1, "co", "1", true), master.ErrMsg);
+            Ui.WaitFor(() => Ui.Field<SourceGrid.Grid>(slave, "gridCoils")[1, 1].DisplayText == "True");
+            Ui.Field<TabControl>(slave, "tabControl").SelectedTab = Ui.Field<TabPage>(slave, "tabPageInputRegisters");
+            Ui.Field<NumericUpDown>(slave, "numericInputRegistersStart").Value = 200;
+            Ui.TypeIntoCell(Ui.Field<SourceGrid.Grid>(slave, "gridInputRegisters"), 2, 1, "77");
+            Assert.Equal(77, slave._inputRegisters[201].val);
         }
 
         [Fact]
@@ -159,6 +188,8 @@ namespace OBDAFEN.Modbus.Tests
             // A cycle time below 20 ms is raised to 20, also once the box shows it.
             master.CycleTime = 5;
             Ui.Pump(100);
+            Assert.Equal(20, master.CycleTime);
+            Ui.Field<TextBox>(master, "tbCycleTime").Text = "-5";
             Assert.Equal(20, master.CycleTime);
             Assert.True(master.Start(), master.ErrMsg);
             Ui.WaitFor(() => master.Get(1, "ir") == "0");

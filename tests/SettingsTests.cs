@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
@@ -53,16 +54,27 @@ namespace OBDAFEN.Modbus.Tests
             saved.CycleTime = 250;
             Ui.Field<CheckBox>(saved, "chkVerifyAfterWrite").Checked = true;
             Assert.True(saved.AddVariable(3, "level", Variable.RegisterType.HoldingRegister, Variable.DataType.Float, 8, 1));
+            Assert.True(saved.AddVariable(3, "flag", Variable.RegisterType.Coil, Variable.DataType.Bit, 9, 1));
 
-            vmModbusRtuMaster loaded = Reload(saved, m => m.SaveSettings(), m => m.LoadSettings(), () => new vmModbusRtuMaster());
+            // A definition written by hand without format and size takes ABCD and 1.
+            vmModbusRtuMaster loaded = Reload(saved, m =>
+            {
+                m.SaveSettings();
+                foreach (string file in new[] { ".ini", ".xml" })
+                {
+                    string path = Path.Combine(Application.StartupPath, m.Name + file);
+                    File.WriteAllText(path, File.ReadAllText(path).Replace(",flag,Coil,Bit,ABCD,1", ",flag,Coil,Bit"));
+                }
+            }, m => m.LoadSettings(), () => new vmModbusRtuMaster());
             Assert.Equal(StandIns.MasterPort, loaded.PortName);
             Assert.Equal(19200, loaded.Baudrate);
             Assert.Equal(250, loaded.CycleTime);
             Assert.Equal("250", Ui.Field<TextBox>(loaded, "tbCycleTime").Text);
             Assert.True(Ui.Field<CheckBox>(loaded, "chkVerifyAfterWrite").Checked);
-            Assert.Equal(",level", loaded.GetVariableNameList(3));
-            Assert.Equal(Ui.Field<List<Dictionary<string, Variable>>>(saved, "variables")[3]["level"].ToString(),
-                Ui.Field<List<Dictionary<string, Variable>>>(loaded, "variables")[3]["level"].ToString());
+            Assert.Equal(",level,flag", loaded.GetVariableNameList(3));
+            foreach (string name in new[] { "level", "flag" })
+                Assert.Equal(Ui.Field<List<Dictionary<string, Variable>>>(saved, "variables")[3][name].ToString(),
+                    Ui.Field<List<Dictionary<string, Variable>>>(loaded, "variables")[3][name].ToString());
         }
 
         [Fact]

@@ -35,7 +35,9 @@ namespace OBDAFEN.Modbus.Tests
         [Fact]
         public void StartPollsTheDeviceAndStopClosesTheSocket()
         {
-            Ui.AddVariables(master, "1,3,flow,Holding Register,UInt16,ABCD,2", "1,0,ir,Input Register,Float,ABCD,1");
+            Ui.AddVariables(master, "1,3,flow,Holding Register,UInt16,ABCD,2", "1,0,ir,Input Register,Float,ABCD,1", "1,6,trio,Holding Register,UInt16,ABCD,3");
+            // Not read yet: no value.
+            Assert.Equal("", master.GetAsUInt32(1, "trio", true));
             List<string> changed = new List<string>();
             master.onDataChanged += (sender, e) => { lock (changed) changed.AddRange(e.ChangedVariables.Select(v => v.Name)); };
             Assert.True(master.Start(), master.ErrMsg);
@@ -44,12 +46,18 @@ namespace OBDAFEN.Modbus.Tests
             master.CycleTime = 5;
             Ui.Pump(100);
             Assert.Equal(20, master.CycleTime);
+            Ui.Field<TextBox>(master, "txtCycleTime").Text = "-5";
+            Assert.Equal(20, master.CycleTime);
             Ui.WaitFor(() => master.Get(1, "flow") == "0,0" && master.Get(1, "ir") == "0");
 
             Assert.True(master.Set(1, "flow", "12,34", true), master.ErrMsg);
             Ui.WaitFor(() => master.Get(1, "flow") == "12,34");
             Assert.Equal(new ushort[] { 12, 34 }, master.GetAsUShorts(1, "flow"));
             Assert.Equal((12 << 16 | 34).ToString(), master.GetAsUInt32(1, "flow", true));
+            // Three words make one 32-bit value; the odd last word is left out.
+            Assert.True(master.Set(1, "trio", "1,2,3", true), master.ErrMsg);
+            Ui.WaitFor(() => master.Get(1, "trio") == "1,2,3");
+            Assert.Equal("65538", master.GetAsUInt32(1, "trio", true));
             lock (changed)
                 Assert.Contains("flow", changed);
 
@@ -64,6 +72,10 @@ namespace OBDAFEN.Modbus.Tests
             Ui.AddVariables(master, "2,20,level,Holding Register,Float,ABCD,1", "2,0,ir,Input Register,UInt16,ABCD,1");
             Assert.False(master.Set(2, "level", "1.5", true));
             Assert.NotEqual("", master.ErrMsg);
+            // In simulation there is no socket, and Set accepts the write.
+            master.Simulate = true;
+            Assert.True(master.Set(2, "level", "1.5", true), master.ErrMsg);
+            master.Simulate = false;
 
             Assert.True(master.Start(), master.ErrMsg);
             Assert.True(master.Set(2, "level", "-12.25", true), master.ErrMsg);
@@ -75,6 +87,19 @@ namespace OBDAFEN.Modbus.Tests
             Assert.False(master.Set(2, "nothing", "1"));
             Assert.False(master.Set(2, "ir", "1"));
             Assert.NotEqual("", master.ErrMsg);
+        }
+
+        [Fact]
+        public void AWriteQueuedForAnotherSlaveLeavesThePollOnItsSlave()
+        {
+            // Each unit id of the device has its own registers: slave 1's x must not read slave 2's.
+            Ui.AddVariables(master, "1,0,a,Input Register,UInt16,ABCD,1", "1,1,b,Input Register,UInt16,ABCD,1",
+                "1,4,x,Holding Register,UInt16,ABCD,1", "2,4,w,Holding Register,UInt16,ABCD,1");
+            Assert.True(master.Start(), master.ErrMsg);
+            Ui.WaitFor(() => master.Get(1, "x") == "0");
+            Assert.True(master.Set(2, "w", "5"));
+            Ui.WaitFor(() => master.Get(2, "w") == "5");
+            Ui.Never(() => master.Get(1, "x") == "5", 1000);
         }
 
         [Fact]

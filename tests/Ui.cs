@@ -51,6 +51,18 @@ namespace OBDAFEN.Modbus.Tests
             }
         }
 
+        /// <summary>Pumps messages for ms and fails as soon as condition holds.</summary>
+        public static void Never(Func<bool> condition, int ms)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < ms)
+            {
+                Assert.False(condition());
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
         /// <summary>Clicks a button as a person does, also one on a tab page not shown now.</summary>
         public static void Click(Control button)
         {

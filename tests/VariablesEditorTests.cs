@@ -39,6 +39,35 @@ namespace OBDAFEN.Modbus.Tests
         }
 
         [Fact]
+        public void AnAddressTakesOnlyDigitsAndOfTwoRowsWithOneNameTheLastIsKept()
+        {
+            List<Dictionary<string, Variable>> vars = new List<Dictionary<string, Variable>>();
+            for (int i = 0; i < 256; i++)
+                vars.Add(new Dictionary<string, Variable>());
+            using (VariablesEditor editor = new VariablesEditor(vars))
+            {
+                editor.Show();
+                Ui.Field<ComboBox>(editor, "cbUID").SelectedItem = 1;
+                Ui.Click(Ui.Field<Button>(editor, "bDef"));
+                // '½' is a number to Char.IsNumber, but no digit.
+                Ui.TypeIntoCell(editor.Grid, 1, 0, "\u00BD");
+                Assert.Equal("", editor.Grid[1, 0].DisplayText);
+                foreach (int addr in new[] { 5, 6 })
+                {
+                    if (addr == 6)
+                        Ui.Click(Ui.Field<Button>(editor, "bDef"));
+                    int r = editor.Grid.RowsCount - 1;
+                    editor.Grid[r, 0].Value = addr;
+                    editor.Grid[r, 1].Value = "x";
+                    editor.Grid[r, 2].Value = "Holding Register";
+                    editor.Grid[r, 4].Value = "ABCD";
+                }
+                Ui.Click(Ui.Field<Button>(editor, "bOK"));
+            }
+            Assert.Equal("6", vars[1]["x"].Addr);
+        }
+
+        [Fact]
         public void ApplyLeavesOutARowWithoutANameAndMayLeaveNoVariables()
         {
             vmModbusTcpMaster master = new vmModbusTcpMaster { Name = "editorTcpMaster" };

@@ -373,11 +373,11 @@ namespace OBDAFEN.Modbus
             int bytesCount = (command.Count + 16 - 1) / 16;
             lock (locker_coils)
             {
-                int highByte = 0, lowByte = 0;
                 int tmp_i = command.Offset;
 
                 for (int i = 0, tmp_j = 0; i < bytesCount; i++)
                 {
+                    int highByte = 0, lowByte = 0;
                     for (int j = 0; j < 8 && tmp_j < command.Count; j++, tmp_j++, tmp_i++)
                     {
                         if (coils[tmp_i].val)
@@ -858,7 +858,8 @@ namespace OBDAFEN.Modbus
             }
             catch (Exception e)
             {
-                listBoxLog.Items.Add(System.DateTime.Now.ToString() + "（っ゛д゛）っ━保存日志到文件失败，原因：" + e.Message);
+                if (IsHandleCreated)
+                    this.BeginInvoke(new Action(delegate { listBoxLog.Items.Add(System.DateTime.Now.ToString() + "（っ゛д゛）っ━保存日志到文件失败，原因：" + e.Message); }));
                 return;
             }
             DateTime now = System.DateTime.Now;
@@ -888,7 +889,7 @@ namespace OBDAFEN.Modbus
         {
             if (_log == false || msg == "")
                 return;
-            msg = System.DateTime.Now.ToString("hh:mm:ss:fff") + "\t" + msg;
+            msg = System.DateTime.Now.ToString("HH:mm:ss:fff") + "\t" + msg;
             if (IsHandleCreated)
                 this.BeginInvoke(new Action(delegate
                 {
@@ -931,23 +932,23 @@ namespace OBDAFEN.Modbus
             if (_collapseRect.Contains(_mouseLocation))
             {
                 if (_restoreHeight == 0)
-                    e.Graphics.FillRectangle(new SolidBrush(Color.Green), _collapseRect);
+                    e.Graphics.FillRectangle(Brushes.Green, _collapseRect);
                 else
                 {
                     Rectangle rr = _collapseRect;
                     rr.Inflate(0, -3);
-                    e.Graphics.FillRectangle(new SolidBrush(Color.Green), rr);
+                    e.Graphics.FillRectangle(Brushes.Green, rr);
                 }
             }
             else
             {
                 if (_restoreHeight == 0)
-                    e.Graphics.FillRectangle(new SolidBrush(Color.DarkGoldenrod), _collapseRect);
+                    e.Graphics.FillRectangle(Brushes.DarkGoldenrod, _collapseRect);
                 else
                 {
                     Rectangle rr = _collapseRect;
                     rr.Inflate(0, -3);
-                    e.Graphics.FillRectangle(new SolidBrush(Color.DarkGoldenrod), rr);
+                    e.Graphics.FillRectangle(Brushes.DarkGoldenrod, rr);
                 }
             }
         }
@@ -1204,10 +1205,11 @@ namespace OBDAFEN.Modbus
             pthGrBrush.CenterPoint = new PointF(R.Left + R.Width / 2, R.Top + R.Height / 2);
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
             e.Graphics.FillEllipse(pthGrBrush, R);
-            Pen ppen = new Pen(Color.DarkGray);
+            Pen ppen = Pens.DarkGray;
             e.Graphics.DrawEllipse(ppen, R);
             GraphPath.Dispose();
             pthGrBrush.Dispose();
+            g.Dispose();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void comboBoxPort_SelectedIndexChanged(object sender, EventArgs e)

@@ -374,6 +374,14 @@ namespace OBDAFEN.Modbus
                             return v0.SequenceEqual(v1);
                         }
                         return (float)this.rawValue == (float)v.rawValue;
+                    case DataType.Double:
+                        if (this.rawValue is Array)
+                        {
+                            double[] v0 = this.rawValue as double[];
+                            double[] v1 = v.rawValue as double[];
+                            return v0.SequenceEqual(v1);
+                        }
+                        return (double)this.rawValue == (double)v.rawValue;
                 }
             }
             catch (Exception)
@@ -641,14 +649,15 @@ namespace OBDAFEN.Modbus
                 return;
             this.Type = result2;
 
-            Variable.DataFormat result3;
-            if (!Enum.TryParse<Variable.DataFormat>(strArray[4], out result3))
+            // A missing format is taken as ABCD.
+            Variable.DataFormat result3 = DataFormat.ABCD;
+            if (strArray.Length > 4 && !Enum.TryParse<Variable.DataFormat>(strArray[4], out result3))
                 return;
             this.Format = result3;
 
             int result4;
             // A missing or non-numeric size falls back to 1.
-            if (int.TryParse(strArray[5], out result4))
+            if (strArray.Length > 5 && int.TryParse(strArray[5], out result4))
                 this.Size = result4;
             else
                 this.Size = 1;

@@ -454,7 +454,7 @@ namespace OBDAFEN.Modbus
         /// <summary>
         /// Rebuilds the device's dictionary from the grid, starting at row 1 because row 0 is the
         /// header. vars must already hold an entry at currentuid. Rows without an address or name
-        /// are dropped. A repeated name makes Dictionary.Add throw.
+        /// are dropped. Of rows with the same name, the last one is kept.
         /// </summary>
         void SaveVariables(byte currentuid)
         {
@@ -474,7 +474,7 @@ namespace OBDAFEN.Modbus
 
                 // For example, address 100, name Temp, "Input Register", UInt16 and size 2 give
                 // "100,Temp,InputRegister,UInt16,<format name>,2".
-                vars[currentuid].Add(name, new Variable(currentuid, string.Format("{0},{1},{2},{3},{4},{5}", addr, name, regtype, type, format, size)));
+                vars[currentuid][name] = new Variable(currentuid, string.Format("{0},{1},{2},{3},{4},{5}", addr, name, regtype, type, format, size));
             }
         }
 
@@ -492,7 +492,7 @@ namespace OBDAFEN.Modbus
         {
             string str = AddrEditor.Control.Text;
 
-            bool keyPressIsNumber = Char.IsNumber(e.KeyChar);
+            bool keyPressIsNumber = e.KeyChar >= '0' && e.KeyChar <= '9';
             // The digit is checked as if appended at the end of the text, whatever the caret
             // position.
             if (keyPressIsNumber)       //If is a number verify if the resulting number is valid  

@@ -444,7 +444,8 @@ namespace OBDAFEN.Modbus
             if (variables[slaveid].ContainsKey(varname))
                 return false;
 
-            variables[slaveid].Add(varname, v);
+            lock (variables[slaveid])
+                variables[slaveid].Add(varname, v);
 
             if (slaveIds.Contains(slaveid))
                 return true;
@@ -459,7 +460,8 @@ namespace OBDAFEN.Modbus
         public void ClearVariables()
         {
             foreach (var dict in variables)
-                dict.Clear();
+                lock (dict)
+                    dict.Clear();
         }
 
         public void LoadSettings()
@@ -623,7 +625,7 @@ namespace OBDAFEN.Modbus
         {
             int val = 0;
             if (int.TryParse(tbCycleTime.Text, out val))
-                cycleTime = val;
+                cycleTime = val < 20 ? 20 : val;
         }
 
         private void EnableLogChanged(object sender, EventArgs e)
@@ -739,6 +741,11 @@ namespace OBDAFEN.Modbus
         }
         public bool Set(byte slaveid, string varname, float[] data, bool wait = false)
         {
+            if (data.Length == 0)
+            {
+                ErrMsg = "写数据时数据不能为空";
+                return false;
+            }
             string str = "";
             foreach (float f in data)
             {
@@ -824,7 +831,8 @@ namespace OBDAFEN.Modbus
             }
             catch (Exception ex)
             {
-                lstLog.Items.Add(DateTime.Now.ToString() + "\t" + ex.Message);
+                if (this.IsHandleCreated)
+                    this.BeginInvoke(new Action(() => lstLog.Items.Add(DateTime.Now.ToString() + "\t" + ex.Message)));
                 return;
             }
             DateTime now = DateTime.Now;
@@ -851,7 +859,7 @@ namespace OBDAFEN.Modbus
         {
             if (!enableLog || msg == "") return;
 
-            msg = DateTime.Now.ToString("hh:mm:ss:fff") + "\t" + msg;
+            msg = DateTime.Now.ToString("HH:mm:ss:fff") + "\t" + msg;
 
             if (this.IsHandleCreated)
             this.BeginInvoke(new Action(() =>
@@ -896,23 +904,23 @@ namespace OBDAFEN.Modbus
             if (collapseRect.Contains(mousePosition))
             {
                 if (expandedHeight == 0)
-                    e.Graphics.FillRectangle(new SolidBrush(System.Drawing.Color.Green), collapseRect);
+                    e.Graphics.FillRectangle(Brushes.Green, collapseRect);
                 else
                 {
                     Rectangle rr = collapseRect;
                     rr.Inflate(0, -3);
-                    e.Graphics.FillRectangle(new SolidBrush(System.Drawing.Color.Green), rr);
+                    e.Graphics.FillRectangle(Brushes.Green, rr);
                 }
             }
             else
             {
                 if (expandedHeight == 0)
-                    e.Graphics.FillRectangle(new SolidBrush(System.Drawing.Color.DarkGoldenrod), collapseRect);
+                    e.Graphics.FillRectangle(Brushes.DarkGoldenrod, collapseRect);
                 else
                 {
                     Rectangle rr = collapseRect;
                     rr.Inflate(0, -3);
-                    e.Graphics.FillRectangle(new SolidBrush(System.Drawing.Color.DarkGoldenrod), rr);
+                    e.Graphics.FillRectangle(Brushes.DarkGoldenrod, rr);
                 }
             }
         }
@@ -1011,7 +1019,7 @@ namespace OBDAFEN.Modbus
             if (pollingThread != null && pollingThread.IsAlive)
             {
                 cancellation.Cancel();
-                threadStopped.WaitOne();
+                pollingThread.Join();
             }
         }
 
@@ -1020,7 +1028,7 @@ namespace OBDAFEN.Modbus
             if (pollingThread != null && pollingThread.IsAlive)
             {
                 cancellation.Cancel();
-                threadStopped.WaitOne();
+                pollingThread.Join();
             }
             if (!Simulate)
                 Stop();
@@ -1296,7 +1304,7 @@ namespace OBDAFEN.Modbus
                                     if (verifyAfterWrite)
                                     {
                                         ushort[] readBack = ReadCoils(variable.Addr, variable.Size); //fc01
-                                        success = ua.SequenceEqual(readBack);
+                                        success = readBack != null && ua.SequenceEqual(readBack);
                                     }
                                     break;
 
@@ -1311,14 +1319,14 @@ namespace OBDAFEN.Modbus
                                     if (verifyAfterWrite)
                                     {
                                         ushort[] readBack = ReadHoldingRegisters(variable);     //fc03
-                                        success = ua.SequenceEqual(readBack);
+                                        success = readBack != null && ua.SequenceEqual(readBack);
                                     }
                                     break;
                             }
                             if (!verifyAfterWrite || success)
                                 break;
                         }
-                        Console.WriteLine("写结果：" + DateTime.Now.ToString("hh:mm:ss:fff"));
+                        Console.WriteLine("写结果：" + DateTime.Now.ToString("HH:mm:ss:fff"));
                         if (attempt == 5 || !success)
                             ErrMsg = "数据写回失败,变量名" + variable.Name + " = " + variable.Value;
 
@@ -1339,7 +1347,6 @@ namespace OBDAFEN.Modbus
         {
             try
             {
-                modbusClient.Address = slaveId;
                 Dictionary<string, Variable> dict = variables[slaveId];
                 lock (dict)
                 {
@@ -1348,6 +1355,7 @@ namespace OBDAFEN.Modbus
                     foreach (var item in dict)
                     {
                         ProcessWriteQueue();
+                        modbusClient.Address = slaveId;
                         Variable v = item.Value;
 
                         varvalue = v.Value;
@@ -1577,7 +1585,7 @@ namespace OBDAFEN.Modbus
             brush.CenterPoint = new PointF(bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2);
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
             e.Graphics.FillEllipse(brush, bounds);
-            e.Graphics.DrawEllipse(new Pen(Brushes.DarkGray), bounds);
+            e.Graphics.DrawEllipse(Pens.DarkGray, bounds);
             path.Dispose();
             brush.Dispose();
         }

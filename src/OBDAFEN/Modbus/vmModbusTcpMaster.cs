@@ -484,7 +484,8 @@ namespace OBDAFEN.Modbus
             string addr = varname + StringResources.StringLookup.GetString(246) + datatype.ToString() + StringResources.StringLookup.GetString(246) + start + StringResources.StringLookup.GetString(246) + datalen;
             Variable v = new Variable(slaveid, addr);
             if (m_GlobalVariables[slaveid].ContainsKey(varname)) return false;
-            m_GlobalVariables[slaveid].Add(varname, v);
+            lock (m_GlobalVariables[slaveid])
+                m_GlobalVariables[slaveid].Add(varname, v);
             if (m_SlaveIDs.Contains(slaveid)) return true;
             m_SlaveIDs.Add(slaveid);
             m_SlaveIDs.Sort();
@@ -495,7 +496,8 @@ namespace OBDAFEN.Modbus
         public void ClearVariables()
         {
             foreach (Dictionary<string, Variable> dict in m_GlobalVariables)
-                dict.Clear();
+                lock (dict)
+                    dict.Clear();
         }
 
         /// <summary>
@@ -837,6 +839,11 @@ namespace OBDAFEN.Modbus
 
         public bool Set(byte slaveid, String varname, float[] data, bool wait = false)
         {
+            if (data.Length == 0)
+            {
+                ErrMsg = StringResources.StringLookup.GetString(1774);
+                return false;
+            }
             string sd = "";
             foreach (float d in data)
             {
@@ -861,10 +868,10 @@ namespace OBDAFEN.Modbus
         {
             ErrMsg = "";
 
-            // Checks run in this order: connected, slave id range, variable exists, register type
-            // writable. Coils and holding registers pass; input registers and the default type are
-            // refused.
-            if (!IsConnected)
+            // Checks run in this order: connected (or simulating), slave id range, variable exists,
+            // register type writable. Coils and holding registers pass; input registers and the
+            // default type are refused.
+            if (!IsConnected && !Simulate)
             {
                 ErrMsg = StringResources.StringLookup.GetString(1750);
                 return false;
@@ -934,7 +941,7 @@ namespace OBDAFEN.Modbus
             }
             catch (Exception e)
             {
-                lstLog.Items.Add(DateTime.Now.ToString() + StringResources.StringLookup.GetString(1790) + e.Message);
+                if (IsHandleCreated) BeginInvoke(new Action(() => lstLog.Items.Add(DateTime.Now.ToString() + StringResources.StringLookup.GetString(1790) + e.Message)));
 
                 return;
             }
@@ -1006,23 +1013,23 @@ namespace OBDAFEN.Modbus
             {
                 // When collapsed, the button is drawn as a bar 4 px high, 10 minus 3 on each side.
                 if(m_nMaxCtlHeight == 0)
-                    e.Graphics.FillRectangle(new SolidBrush(Color.Green), m_ptButton);
+                    e.Graphics.FillRectangle(Brushes.Green, m_ptButton);
                 else
                 {
                     Rectangle rcd = m_ptButton;
                     rcd.Inflate(0, -3);
-                    e.Graphics.FillRectangle(new SolidBrush(Color.Green), rcd);
+                    e.Graphics.FillRectangle(Brushes.Green, rcd);
                 }
             }
             else
             {
                 if (m_nMaxCtlHeight == 0)
-                    e.Graphics.FillRectangle(new SolidBrush(Color.DarkGoldenrod), m_ptButton);
+                    e.Graphics.FillRectangle(Brushes.DarkGoldenrod, m_ptButton);
                 else
                 {
                     Rectangle rcd = m_ptButton;
                     rcd.Inflate(0, -3);
-                    e.Graphics.FillRectangle(new SolidBrush(Color.DarkGoldenrod), rcd);
+                    e.Graphics.FillRectangle(Brushes.DarkGoldenrod, rcd);
                 }
             }
         }
@@ -1116,6 +1123,7 @@ namespace OBDAFEN.Modbus
             }
             if (Simulate || _socket != null && _socket.Connected)   // 有可能不能成功的的模拟连接, 所以这个地方得防止这种情况
             {
+                SetQueue.Clear();
                 // Stop cancelled the previous token source, so the new thread needs a fresh one.
                 m_ctsRead.Dispose();
                 m_ctsRead = new CancellationTokenSource();
@@ -1131,7 +1139,6 @@ namespace OBDAFEN.Modbus
                         tabPageTesting.Refresh();
                     }));
                 }
-                SetQueue.Clear();
             }
             return true;
         }
@@ -1495,7 +1502,7 @@ namespace OBDAFEN.Modbus
                                     if (m_bVerify)
                                     {
                                         ushort[] us2 = ReadCoils(v.Addr, v.Size);
-                                        bRet = us.SequenceEqual(us2);
+                                        bRet = us2 != null && us.SequenceEqual(us2);
                                     }
                                     break;
                                 case Variable.RegisterType.HoldingRegister:
@@ -1507,7 +1514,7 @@ namespace OBDAFEN.Modbus
                                     if (m_bVerify)
                                     {
                                         ushort[] us2 = ReadHoldingRegisters(v);
-                                        bRet = us.SequenceEqual(us2);
+                                        bRet = us2 != null && us.SequenceEqual(us2);
                                     }
                                     break;
                             }
@@ -1542,7 +1549,6 @@ namespace OBDAFEN.Modbus
         {
             try
             {
-                m_modbusClient.Address = slaveId;
                 Dictionary<string, Variable> variables = m_GlobalVariables[slaveId];
                 lock (variables)
                 {
@@ -1556,20 +1562,26 @@ namespace OBDAFEN.Modbus
                         string vs = v.Value;
                         if (!Simulate)
                         {
-                            switch (v.RegType)
+                            // Writes, also those of Set with wait on another thread, go under the
+                            // same lock and may address another slave.
+                            lock (SetQueue)
                             {
-                                case Variable.RegisterType.Coil:
-                                    us = ReadCoils(v.Addr, v.Size);
-                                    break;
-                                case Variable.RegisterType.DiscreteInput:
-                                    us = ReadDiscreteInputs(v.Addr, v.Size);
-                                    break;
-                                case Variable.RegisterType.HoldingRegister:
-                                    us = ReadHoldingRegisters(v);
-                                    break;
-                                case Variable.RegisterType.InputRegister:
-                                    us = ReadInputRegisters(v);
-                                    break;
+                                m_modbusClient.Address = slaveId;
+                                switch (v.RegType)
+                                {
+                                    case Variable.RegisterType.Coil:
+                                        us = ReadCoils(v.Addr, v.Size);
+                                        break;
+                                    case Variable.RegisterType.DiscreteInput:
+                                        us = ReadDiscreteInputs(v.Addr, v.Size);
+                                        break;
+                                    case Variable.RegisterType.HoldingRegister:
+                                        us = ReadHoldingRegisters(v);
+                                        break;
+                                    case Variable.RegisterType.InputRegister:
+                                        us = ReadInputRegisters(v);
+                                        break;
+                                }
                             }
                             // A failed read stores null, which also marks the variable as a
                             // communication error.
@@ -1686,9 +1698,9 @@ namespace OBDAFEN.Modbus
             Rectangle rc = m_rcFloatButton;
             Pen pen = null;
             if (m_rcFloatButton.Contains(m_ptMouse))
-                pen = new Pen(Color.Blue);
+                pen = Pens.Blue;
             else
-                pen = new Pen(Color.Goldenrod);
+                pen = Pens.Goldenrod;
 
             //根据区域中线绘制
 
@@ -1880,7 +1892,7 @@ namespace OBDAFEN.Modbus
         {
             int nRate;
             if (int.TryParse(txtCycleTime.Text, out nRate))
-                m_nCycleTime = nRate;
+                m_nCycleTime = nRate < 20 ? 20 : nRate;
         }
 
         void chkEnableLog_CheckedChanged(object sender, EventArgs e)
@@ -1928,7 +1940,7 @@ namespace OBDAFEN.Modbus
             pathGrBrush.CenterPoint = new PointF(rc.Left + rc.Width / 2, rc.Top + rc.Height / 2);
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
             e.Graphics.FillEllipse(pathGrBrush, rc);
-            e.Graphics.DrawEllipse(new Pen(Color.DarkGray), rc);
+            e.Graphics.DrawEllipse(Pens.DarkGray, rc);
             path.Dispose();
             pathGrBrush.Dispose();
         }
@@ -2068,10 +2080,10 @@ namespace OBDAFEN.Modbus
             string ret = "";
             uint u;
             string[] ss = dictAddrVars[varname].Value.Split(',');
-            // Pairs consecutive 16-bit words into unsigned 32-bit values. Example with Value
-            // "1,2": big endian gives (1 << 16) | 2 = 65538; little endian gives 1 | (2 << 16) =
-            // 131073.
-            for (int i = 0; i < ss.Length; i += 2)
+            // Pairs consecutive 16-bit words into unsigned 32-bit values; an odd last word is left
+            // out. Example with Value "1,2": big endian gives (1 << 16) | 2 = 65538; little endian
+            // gives 1 | (2 << 16) = 131073.
+            for (int i = 0; i + 1 < ss.Length; i += 2)
             {
                 if (IsBigEndian)
                     u = (Convert.ToUInt32(ss[i]) << 16) | Convert.ToUInt32(ss[i + 1]);
@@ -2079,7 +2091,7 @@ namespace OBDAFEN.Modbus
                     u = Convert.ToUInt32(ss[i]) | (Convert.ToUInt32(ss[i + 1]) << 16);
                 ret += StringResources.StringLookup.GetString(246) + u.ToString();
             }
-            return ret.Substring(StringResources.StringLookup.GetString(246).Length);
+            return ret == "" ? "" : ret.Substring(StringResources.StringLookup.GetString(246).Length);
 
         }
 

@@ -331,7 +331,6 @@ namespace OBDAFEN.Modbus
             changedVariables = new List<Variable>(200);
 
             cancellation = new CancellationTokenSource();
-            threadStopped = new AutoResetEvent(false);
             writeDone = new AutoResetEvent(false);
             cycleCompleted = new AutoResetEvent(false);
 
@@ -1462,7 +1461,6 @@ namespace OBDAFEN.Modbus
                     }
                     cycleCompleted.Set();       //一个刷新周期完成
                 }
-                threadStopped.Set();
             }
             catch (ThreadAbortException)
             {

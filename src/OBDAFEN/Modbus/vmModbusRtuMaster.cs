@@ -88,7 +88,6 @@ namespace OBDAFEN.Modbus
 
         private CancellationTokenSource cancellation;
         private Thread pollingThread;
-        private AutoResetEvent threadStopped;
         private DockExtender dockExtender;
         private IFloaty gridFloaty;
 
